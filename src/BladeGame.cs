@@ -137,8 +137,8 @@ public class BladeGame
 		mController.setOffsetCenter();
 
 		mPrevSlideVolume = mSlideVolume = 0.0f;
-		Game.mGame.playSFX(SFX.Slide);
-		Game.mGame.setSFXVolume(SFX.Slide, mSlideVolume);
+		Game.mGame.playSFX(SFX.Sliding);
+		Game.mGame.setSFXVolume(SFX.Sliding, mSlideVolume);
 
 		mAct_Stage = Game.mSavedData.mActStage;
 
@@ -347,7 +347,7 @@ public class BladeGame
 		if (mPrevSlideVolume != mSlideVolume)
 		{
 			mPrevSlideVolume = mSlideVolume;
-			Game.mGame.setSFXVolume(SFX.Slide, mSlideVolume);
+			Game.mGame.setSFXVolume(SFX.Sliding, mSlideVolume);
 		}
 
 		//	SE
@@ -477,12 +477,12 @@ public class BladeGame
 			Game.mGame.playSFX(SFX.Squish);
 			if (i == 0 )
 			{
-				Game.mGame.playSFX(SFX.Pain1);
+				Game.mGame.playSFX(SFX.AAAA);
 			}
 			else
 				if (i == 1)
 			{
-				Game.mGame.playSFX(SFX.Pain2);
+				Game.mGame.playSFX(SFX.AUUU);
 			}
 			else
 			{
@@ -518,7 +518,7 @@ public class BladeGame
 				BladeGameCenter.IncrementAchievement(0);
 			}
 
-			Game.mGame.playSFX(SFX.Cheer2);
+			Game.mGame.playSFX(SFX.CheerB);
 			if (isNextLevel() == false)
 			{
 				// The last unlocked stage was cleared. mToShop makes the next startMenu open the
@@ -984,7 +984,7 @@ public class BladeGame
 		}
 		mMenuOn = true;
 		Game.freeMemory();
-		Game.mGame.playSFX(SFX.Menu);
+		Game.mGame.playSFX(SFX.Title);
 
 		mMenuBackground = new Sprite();
 		mMenuBackground.loadSprite("gamemenu", 1);
@@ -1121,7 +1121,7 @@ public class BladeGame
 			mGameOverCnt = 0.0f;
 			mGameOver = false;
 		}
-		Game.mGame.stopSFX(SFX.Menu);
+		Game.mGame.stopSFX(SFX.Title);
 	}
 
 	public void startMainMenu()
@@ -1136,7 +1136,7 @@ public class BladeGame
 		}
 
 		Game.freeMemory();
-		Game.mGame.playSFX(SFX.Menu);
+		Game.mGame.playSFX(SFX.Title);
 		Game.mGame.FlurryLog("Main Menu");
 		mMenuBackground = new Sprite();
 		mMenuBackground.loadSprite("mainmenu", 1);
@@ -1517,7 +1517,7 @@ public class BladeGame
 		loadStage(mAct_Stage);
 		mGameOverCnt = 0.0f;
 		mGameOver = false;
-		Game.mGame.stopSFX(SFX.Menu);
+		Game.mGame.stopSFX(SFX.Title);
 	}
 
 	private void startLevelselect()
