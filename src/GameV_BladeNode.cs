@@ -825,10 +825,11 @@ public class Blade : Base
             if (r > 5.0f)
             {
                 imoved = true;
-                // mv is b turned by 90 degrees, the tangent of the circle around the pivot; its
-                // dot product with the motion tells the turning direction.
-                mv.mX = b.mY;
-                mv.mY = -b.mX;
+                // mv is b turned by 90 degrees the way a growing angle turns the blade, the tangent
+                // of the circle around the pivot; its dot product with the motion tells the
+                // turning direction.
+                mv.mX = -b.mY;
+                mv.mY = b.mX;
                 float d0 = mv * aMov;
                 float d1 = (float)angleDist(mRot1, mRot0);
 

@@ -33,12 +33,26 @@ public class StageCreator
 	const BladeType PIN = BladeType.Pin;
 	const BladeType SWORD = BladeType.Sword;
 
+	const float PI = UnityEngine.Mathf.PI;
+	const float HALF = PI / 2;
+
 	private static Dictionary<string, System.Action> mStages;
 
 	public static void init()
 	{
 		mStages = new Dictionary<string, System.Action>();
 		mStages["Dumb"] = dumb;
+		mStages["Tutorial Move"] = tutorialMove;
+		mStages["One Guillotine"] = oneGuillotine;
+		mStages["One Knife"] = oneKnife;
+		mStages["Two Guillotines one Blade"] = twoGuillotinesOneBlade;
+		mStages["Two Scissors"] = twoScissors;
+		mStages["Scissor Two Buttons"] = scissorTwoButtons;
+		mStages["Linked"] = linked;
+		mStages["Four Blades"] = fourBlades;
+		mStages["Scissor Clockwork"] = scissorClockwork;
+		mStages["Six Ball"] = sixBall;
+		mStages["Linked Two"] = linkedTwo;
 	}
 
 	public static int getStagecount()
@@ -49,6 +63,19 @@ public class StageCreator
 	public static void createStage(string aName)
 	{
 		mStages[aName]();
+	}
+
+	/// <summary>
+	/// A blade that slides aDistance along its own length, backwards, from lying at aRot with the
+	/// point aLength in front of its pivot on (aX, aY).
+	/// </summary>
+	private static BladeDesc away(int aLayer, float aScale, float aX, float aY, float aRot, float aLength, float aDistance)
+	{
+		float dx = UnityEngine.Mathf.Sin(aRot);
+		float dy = -UnityEngine.Mathf.Cos(aRot);
+		float x = aX - dx * aLength;
+		float y = aY - dy * aLength;
+		return slide(aLayer, aScale, x, y, x - dx * aDistance, y - dy * aDistance, aRot);
 	}
 
 	private static void rules(params int[] aTable)
@@ -107,6 +134,129 @@ public class StageCreator
 		BladeDesc desc = slide(1, 0.5f, 296, 814, 560, 814, 0);
 		desc.mLockTime = 3.0f;
 		blade(2, BASE, desc);
+		button(320, 568);
+	}
+
+	private static void tutorialMove()
+	{
+		BladeDesc desc = slide(1, 0.5f, 74, 544, 74, 844, HALF);
+		desc.mLockTime = 3.0f;
+		blade(2, BASE, desc);
+		button(320, 568);
+	}
+
+	private static void oneGuillotine()
+	{
+		BladeDesc desc = slide(1, 0.4f, 320, 250, 320, -200, 0);
+		desc.mLockTime = 3.0f;
+		blade(2, GUILLOTINE, desc);
+		button(320, 568);
+	}
+
+	private static void oneKnife()
+	{
+		BladeDesc desc = slide(1, 0.6f, 320, 1000, 620, 1000, 0);
+		desc.mLockTime = 3.0f;
+		blade(2, SWORD, desc);
+		button(320, 568);
+	}
+
+	private static void twoGuillotinesOneBlade()
+	{
+		BladeDesc desc = slide(1, 0.4f, 260, 250, 60, 250, 0);
+		desc.mLockTime = 5.0f;
+		blade(2, GUILLOTINE, desc);
+		desc = slide(2, 0.4f, 380, 250, 580, 250, 0);
+		desc.mLockTime = 5.0f;
+		blade(3, GUILLOTINE, desc);
+		desc = slide(3, 0.5f, 74, 544, 74, 844, HALF);
+		desc.mLockTime = 5.0f;
+		blade(4, BASE, desc);
+		button(320, 568);
+	}
+
+	private static void twoScissors()
+	{
+		BladeDesc desc = turn(1, 0.7f, 250, 1068, 0.14f, -0.5f);
+		desc.mLockTime = 4.0f;
+		blade(2, PIN, desc);
+		desc = turn(2, 0.7f, 390, 1068, -0.14f, 0.5f);
+		desc.mLockTime = 4.0f;
+		blade(3, PIN, desc);
+		button(320, 568);
+	}
+
+	private static void scissorTwoButtons()
+	{
+		BladeDesc desc = turn(1, 0.7f, 200, 1000, 0, -0.6f);
+		desc.mLockTime = 5.0f;
+		blade(2, PIN, desc);
+		desc = turn(1, 0.7f, 440, 1000, 0, 0.6f);
+		desc.mLockTime = 5.0f;
+		blade(3, PIN, desc);
+		button(200, 500);
+		button(440, 500);
+	}
+
+	private static void linked()
+	{
+		rules(1, INIT, 0, 3, LINK, 2);
+		BladeDesc desc = slide(1, 0.5f, 74, 600, 74, 900, HALF);
+		desc.mLockTime = 3.0f;
+		blade(2, BASE, desc);
+		blade(3, BASE, slide(1, 0.5f, 74, 520, 74, 220, HALF));
+		button(320, 568);
+	}
+
+	private static void fourBlades()
+	{
+		BladeDesc desc = away(1, 0.5f, 320, 568, 0, 300, 330);
+		desc.mLockTime = 8.0f;
+		blade(2, SWORD, desc);
+		desc = slide(2, 0.4f, 320, 300, 320, -200, 0);
+		desc.mLockTime = 8.0f;
+		blade(3, GUILLOTINE, desc);
+		desc = slide(3, 0.5f, 74, 544, -246, 544, HALF);
+		desc.mLockTime = 8.0f;
+		blade(4, BASE, desc);
+		desc = away(4, 0.5f, 320, 568, -HALF, 300, 300);
+		desc.mLockTime = 8.0f;
+		blade(5, SWORD, desc);
+		button(320, 568);
+	}
+
+	private static void scissorClockwork()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 2,
+			2, TRIGGER, 0, 20, SET, 3,
+			20, TRIGGER, 0, 2, GOEND, 3);
+		blade(2, PIN, turn(1, 0.7f, 250, 1068, 0.14f, -0.5f));
+		BladeDesc desc = turn(2, 0.7f, 390, 1068, -0.14f, 0.5f);
+		desc.mLockTime = 6.0f;
+		blade(3, PIN, desc);
+		timer(20);
+		button(320, 568);
+	}
+
+	private static void sixBall()
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			BladeDesc desc = away(1 + i % 5, 0.5f, 320, 568, i * PI / 3, 300, 330);
+			desc.mLockTime = 10.0f;
+			blade(2 + i, SWORD, desc);
+		}
+		button(320, 568);
+	}
+
+	private static void linkedTwo()
+	{
+		rules(1, INIT, 0, 3, INVLINK, 2);
+		BladeDesc desc = turn(1, 0.7f, 250, 1068, 0.14f, -0.5f);
+		desc.mLockTime = 3.0f;
+		blade(2, PIN, desc);
+		blade(3, PIN, turn(2, 0.7f, 390, 1068, -0.14f, -0.78f));
 		button(320, 568);
 	}
 }

@@ -117,6 +117,8 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
+		public static float Clamp01(float f) { return Math.Max(0.0f, Math.Min(1.0f, f)); }
 	}
 
 	public struct Vector2
@@ -223,11 +225,6 @@ namespace UnityEngine
 		{
 			string value;
 			return read().TryGetValue(aKey, out value) ? int.Parse(value) : aDefault;
-		}
-
-		public static bool HasKey(string aKey)
-		{
-			return read().ContainsKey(aKey);
 		}
 
 		public static void SetInt(string aKey, int aValue)
@@ -348,10 +345,17 @@ namespace UnityEngine
 		public Vector2 mPivot;
 		public float mAlpha;
 
+		/// <summary>
+		/// The picture's centre on screen after the turn, its size, turn and alpha.
+		/// </summary>
 		public override string ToString()
 		{
+			double turn = mAngle * Math.PI / 180.0;
+			float x = mRect.x + mRect.width / 2 - mPivot.x;
+			float y = mRect.y + mRect.height / 2 - mPivot.y;
 			return string.Format("{0} at {1:0},{2:0} size {3:0}x{4:0} turn {5:0.#} alpha {6:0.##}", mName,
-				mRect.x + mRect.width / 2, mRect.y + mRect.height / 2, mRect.width, mRect.height, mAngle, mAlpha);
+				mPivot.x + x * Math.Cos(turn) - y * Math.Sin(turn), mPivot.y + x * Math.Sin(turn) + y * Math.Cos(turn),
+				mRect.width, mRect.height, mAngle, mAlpha);
 		}
 	}
 
