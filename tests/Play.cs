@@ -17,6 +17,23 @@ public static class Play
 		return new Host();
 	}
 
+	/// <summary>
+	/// Starts with a save at stage aStage and the purchase bits aPurchases, and plays it through
+	/// Continue, past its fade and reveal.
+	/// </summary>
+	public static Host startAt(int aStage, int aPurchases)
+	{
+		File.Delete(PlayerPrefs.filePath);
+		PlayerPrefs.SetInt("mActStage", aStage);
+		PlayerPrefs.SetInt("mPurchases", aPurchases);
+		StandIn.mLog.Clear();
+		GameService.mSignedIn = false;
+		Host host = new Host();
+		host.tap(320, 340);
+		host.frames(250);
+		return host;
+	}
+
 	public static bool logged(string aLine)
 	{
 		return StandIn.mLog.Exists(line => line.Contains(aLine));
