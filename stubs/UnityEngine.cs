@@ -54,7 +54,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = true;
-			StandIn.log("sound " + (clip != null ? clip.name : "(none)") + " volume " + volume);
+			StandIn.log("sound " + (clip != null ? clip.name : "(none)"));
 		}
 
 		public void Stop()
