@@ -53,6 +53,18 @@ public class StageCreator
 		mStages["Scissor Clockwork"] = scissorClockwork;
 		mStages["Six Ball"] = sixBall;
 		mStages["Linked Two"] = linkedTwo;
+		mStages["Four Blades Fun"] = fourBladesFun;
+		mStages["Radial"] = radial;
+		mStages["Two Swords"] = twoSwords;
+		mStages["Do Not"] = doNot;
+		mStages["Four Blades Cross"] = fourBladesCross;
+		mStages["Butterflies"] = butterflies;
+		mStages["PendulumB"] = pendulumB;
+		mStages["Blende B"] = blendeB;
+		mStages["Four Blades Clockwork"] = fourBladesClockwork;
+		mStages["Four Blades Rot"] = fourBladesRot;
+		mStages["Two Blades Combo"] = twoBladesCombo;
+		mStages["Linked Three"] = linkedThree;
 	}
 
 	public static int getStagecount()
@@ -110,6 +122,31 @@ public class StageCreator
 	private static void blade(int aId, BladeType aType, BladeDesc aDesc)
 	{
 		BladeGame.mBladeGame.createBlade(aId, aType, aDesc);
+	}
+
+	private static void blade(int aId, BladeType aType, BladeDesc aDesc, float aLockTime)
+	{
+		aDesc.mLockTime = aLockTime;
+		blade(aId, aType, aDesc);
+	}
+
+	/// <summary>
+	/// A blade that runs only on GOEND and is never dragged.
+	/// </summary>
+	private static BladeDesc auto(BladeDesc aDesc)
+	{
+		aDesc.mAuto = true;
+		return aDesc;
+	}
+
+	/// <summary>
+	/// A blade that keeps turning about its pivot at (aX, aY) by aSpeed radians a frame.
+	/// </summary>
+	private static BladeDesc spin(int aLayer, float aScale, float aX, float aY, float aRot, float aSpeed)
+	{
+		BladeDesc desc = slide(aLayer, aScale, aX, aY, aX, aY, aRot);
+		desc.mJustRot = aSpeed;
+		return desc;
 	}
 
 	private static void timer(int aId)
@@ -257,6 +294,137 @@ public class StageCreator
 		desc.mLockTime = 3.0f;
 		blade(2, PIN, desc);
 		blade(3, PIN, turn(2, 0.7f, 390, 1068, -0.14f, -0.78f));
+		button(320, 568);
+	}
+
+	// ---- the second pack, stages 12-35 ----
+
+	private static void fourBladesFun()
+	{
+		blade(2, GUILLOTINE, slide(1, 0.4f, 320, 300, 320, -200, 0), 8.0f);
+		blade(3, PIN, turn(2, 0.7f, 150, 1000, 0.38f, -0.3f), 8.0f);
+		blade(4, SWORD, away(3, 0.5f, 320, 568, HALF, 300, 330), 8.0f);
+		blade(5, BASE, slide(4, 0.5f, 74, 544, 74, 844, HALF), 8.0f);
+		button(320, 568);
+	}
+
+	private static void radial()
+	{
+		blade(2, PIN, spin(1, 0.6f, 320, 1000, -HALF, 0.03f));
+		for (int i = 0; i < 4; i++)
+		{
+			blade(3 + i, SWORD, away(2 + i, 0.5f, 320, 568, PI / 4 + i * HALF, 300, 330), 8.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void twoSwords()
+	{
+		BladeDesc desc = turn(1, 0.6f, 200, 1100, 0.22f, -0.5f);
+		desc.mFlip = true;
+		blade(2, SWORD, desc, 5.0f);
+		blade(3, SWORD, away(2, 0.6f, 320, 568, -0.6f, 350, 400), 5.0f);
+		button(320, 568);
+	}
+
+	private static void doNot()
+	{
+		rules(3, TOUCHED, 0, 2, UNLOCK, 0);
+		blade(2, GUILLOTINE, slide(1, 0.4f, 320, 300, 320, -200, 0), 6.0f);
+		blade(3, BASE, slide(2, 0.4f, 280, 360, 620, 360, HALF));
+		blade(4, SWORD, away(3, 0.5f, 320, 568, -HALF, 300, 330), 6.0f);
+		button(320, 568);
+	}
+
+	private static void fourBladesCross()
+	{
+		blade(2, GUILLOTINE, slide(1, 0.4f, 320, 300, 320, -200, 0), 8.0f);
+		blade(3, PIN, turn(2, 0.7f, 600, 1100, -0.484f, 0.2f), 8.0f);
+		blade(4, SWORD, away(3, 0.5f, 320, 568, HALF, 300, 330), 8.0f);
+		blade(5, SWORD, away(4, 0.5f, 320, 568, 0, 300, 330), 8.0f);
+		button(320, 568);
+	}
+
+	private static void butterflies()
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			BladeDesc desc = turn(1 + i, 0.45f, 300 + i % 2 * 40, 600 + i / 2 * 430, 0, i % 2 * 2 - 1);
+			desc.mFlip = i % 2 == 0;
+			blade(2 + i, BASE, desc, 8.0f);
+		}
+		button(320, 380);
+		button(320, 800);
+	}
+
+	private static void pendulumB()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 1,
+			2, RESET, 0, 20, SET, 1,
+			20, TRIGGER, 0, 2, GOEND, 2);
+		blade(2, SWORD, auto(turn(1, 0.6f, 320, 100, PI, PI + 0.8f)));
+		blade(3, BASE, slide(2, 0.5f, 74, 544, 74, 844, HALF), 6.0f);
+		timer(20);
+		button(320, 568);
+	}
+
+	private static void blendeB()
+	{
+		rules(
+			1, INIT, 0, 3, INVLINK, 2,
+			1, INIT, 0, 4, INVLINK, 2,
+			1, INIT, 0, 5, INVLINK, 2);
+		blade(2, PIN, turn(4, 0.7f, 638, 886, -PI / 4, 0.7f - PI / 4), 5.0f);
+		blade(3, PIN, turn(1, 0.7f, 2, 886, PI / 4, PI / 4 - 0.7f));
+		blade(4, PIN, turn(2, 0.7f, 2, 250, 3 * PI / 4, 3 * PI / 4 - 0.7f));
+		blade(5, PIN, turn(3, 0.7f, 638, 250, -3 * PI / 4, -3 * PI / 4 - 0.7f));
+		button(320, 568);
+	}
+
+	private static void fourBladesClockwork()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 1,
+			2, LOCK, 0, 3, GOEND, 5,
+			2, RESET, 0, 20, SET, 2,
+			3, LOCK, 0, 4, GOEND, 4,
+			20, TRIGGER, 0, 2, GOEND, 6);
+		blade(2, GUILLOTINE, auto(slide(1, 0.4f, 320, 300, 320, -200, 0)));
+		blade(3, SWORD, auto(away(2, 0.5f, 320, 568, HALF, 300, 330)));
+		blade(4, PIN, auto(turn(3, 0.7f, 150, 1000, 0.38f, -0.3f)));
+		blade(5, BASE, slide(4, 0.5f, 74, 544, 74, 844, HALF), 6.0f);
+		timer(20);
+		button(320, 568);
+	}
+
+	private static void fourBladesRot()
+	{
+		blade(2, SWORD, spin(1, 0.5f, 0, 300, HALF, 0.025f));
+		blade(3, SWORD, spin(1, 0.5f, 640, 836, -HALF, 0.035f));
+		blade(4, SWORD, away(2, 0.5f, 320, 568, 0, 300, 330), 6.0f);
+		blade(5, BASE, slide(3, 0.5f, 74, 544, 74, 244, HALF), 6.0f);
+		button(320, 568);
+	}
+
+	private static void twoBladesCombo()
+	{
+		rules(2, LOCK, 0, 3, GOEND, 4);
+		blade(2, PIN, turn(2, 0.7f, 560, 1100, -0.424f, 0.3f), 5.0f);
+		blade(3, SWORD, away(1, 0.6f, 320, 568, -HALF, 300, 450));
+		button(320, 568);
+	}
+
+	private static void linkedThree()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 4, INVLINK, 2,
+			1, INIT, 0, 5, LINK, 3);
+		blade(2, PIN, turn(4, 0.7f, 560, 1100, -0.424f, 0.3f), 5.0f);
+		blade(3, BASE, slide(1, 0.5f, 74, 544, 74, 244, HALF));
+		blade(4, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, 800, 0));
+		blade(5, SWORD, turn(3, 0.6f, 80, 1100, 0.424f, -0.3f));
 		button(320, 568);
 	}
 }
