@@ -65,6 +65,18 @@ public class StageCreator
 		mStages["Four Blades Rot"] = fourBladesRot;
 		mStages["Two Blades Combo"] = twoBladesCombo;
 		mStages["Linked Three"] = linkedThree;
+		mStages["Nine B"] = nineB;
+		mStages["Two Scissors Clockwork"] = twoScissorsClockwork;
+		mStages["Five Blades"] = fiveBlades;
+		mStages["Six Blades Clockwork"] = sixBladesClockwork;
+		mStages["Harmonika"] = harmonika;
+		mStages["Two Scissors Fun"] = twoScissorsFun;
+		mStages["Cross 4"] = cross4;
+		mStages["Snake"] = snake;
+		mStages["Five To One"] = fiveToOne;
+		mStages["Marocco"] = marocco;
+		mStages["Comb"] = comb;
+		mStages["Clock"] = clock;
 	}
 
 	public static int getStagecount()
@@ -426,5 +438,180 @@ public class StageCreator
 		blade(4, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, 800, 0));
 		blade(5, SWORD, turn(3, 0.6f, 80, 1100, 0.424f, -0.3f));
 		button(320, 568);
+	}
+
+	private static void nineB()
+	{
+		for (int i = 0; i < 9; i++)
+		{
+			blade(2 + i, i % 2 == 0 ? SWORD : PIN, away(1 + i % 5, 0.5f, 320, 568, i * PI * 2 / 9, 300, 330), 10.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void twoScissorsClockwork()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 1,
+			2, RESET, 0, 20, ADDRND, 2,
+			20, TRIGGER, 0, 2, GOEND, 4,
+			20, TRIGGER, 0, 3, GOEND, 4);
+		blade(2, PIN, auto(turn(1, 0.7f, 250, 1068, 0.14f, -0.5f)));
+		blade(3, PIN, auto(turn(2, 0.7f, 390, 1068, -0.14f, 0.5f)));
+		blade(4, PIN, turn(3, 0.7f, 250, 68, PI - 0.14f, PI + 0.5f), 6.0f);
+		blade(5, PIN, turn(4, 0.7f, 390, 68, PI + 0.14f, PI - 0.5f), 6.0f);
+		timer(20);
+		button(320, 568);
+	}
+
+	private static void fiveBlades()
+	{
+		for (int i = 0; i < 5; i++)
+		{
+			float a = i * PI * 2 / 5 + 0.3f;
+			BladeDesc desc = turn(1 + i, 0.6f, 320 - 400 * UnityEngine.Mathf.Sin(a), 568 + 400 * UnityEngine.Mathf.Cos(a), a, a + 0.6f);
+			desc.mSilent = true;
+			blade(2 + i, PIN, desc, 8.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void sixBladesClockwork()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 2,
+			3, RESET, 0, 20, SET, 3,
+			20, TRIGGER, 0, 3, GOEND, 4,
+			20, TRIGGER, 0, 4, GOEND, 4,
+			20, TRIGGER, 0, 5, GOEND, 4,
+			20, TRIGGER, 0, 6, GOEND, 4,
+			20, TRIGGER, 0, 7, GOEND, 4);
+		for (int i = 0; i < 6; i++)
+		{
+			BladeDesc desc = away(5 - i % 5, 0.5f, 320, 568, i * PI / 3, 300, 330);
+			desc.mAuto = i > 0;
+			blade(2 + i, SWORD, desc, 6.0f);
+		}
+		timer(20);
+		button(320, 568);
+	}
+
+	private static void harmonika()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 4, INVLINK, 2,
+			1, INIT, 0, 5, INVLINK, 2);
+		blade(2, SWORD, slide(4, 0.5f, 410, 830, 610, 830, 0), 5.0f);
+		blade(3, SWORD, slide(3, 0.5f, 350, 830, 450, 830, 0));
+		blade(4, SWORD, slide(2, 0.5f, 290, 830, 390, 830, 0));
+		blade(5, SWORD, slide(1, 0.5f, 230, 830, 430, 830, 0));
+		button(320, 568);
+	}
+
+	private static void twoScissorsFun()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 5, LINK, 4);
+		blade(2, SWORD, turn(2, 0.6f, 390, 1100, -0.13f, 0.5f), 5.0f);
+		blade(3, SWORD, turn(1, 0.6f, 250, 1100, 0.13f, -0.5f));
+		blade(4, PIN, turn(4, 0.7f, 390, 68, PI + 0.14f, PI - 0.5f), 5.0f);
+		blade(5, PIN, turn(3, 0.7f, 250, 68, PI - 0.14f, PI + 0.5f));
+		button(320, 568);
+	}
+
+	private static void cross4()
+	{
+		blade(2, PIN, turn(1, 0.8f, 40, 1116, 0.472f, 0), 8.0f);
+		blade(3, PIN, turn(2, 0.8f, 600, 1116, -0.472f, 0), 8.0f);
+		blade(4, PIN, turn(3, 0.8f, 40, 20, 2.669f, PI), 8.0f);
+		blade(5, PIN, turn(4, 0.8f, 600, 20, -2.669f, -PI), 8.0f);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Every six frames the timer moves the snake's pivot on by 80 pixels, which carries the
+	/// sword 40 along its length; the 24th step takes it back and rests two seconds.
+	/// </summary>
+	private static void snake()
+	{
+		rules(
+			1, INIT, 0, 20, X, 6,
+			20, TRIGGER, 0, 2, INCREASE, 80,
+			20, TRIGGER, 0, 20, X, 6,
+			20, TRIGGER, 0, 21, INCREASE, 0,
+			21, CHANGEDTO, 24, 2, Y, 1020,
+			21, CHANGEDTO, 24, 20, SET, 2,
+			21, CHANGEDTO, 24, 21, SET, 0);
+		BladeDesc desc = slide(1, 0.5f, -520, 568, -520, 568, HALF);
+		desc.mSilent = true;
+		blade(2, SWORD, desc);
+		blade(3, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 6.0f);
+		timer(20);
+		counter(21);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// The guillotine leaves only while all five swords are locked away at once.
+	/// </summary>
+	private static void fiveToOne()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 5,
+			2, LOCK, 0, 20, DECREASE, 0,
+			2, TRIGGER, 0, 20, INCREASE, 0,
+			3, LOCK, 0, 20, DECREASE, 0,
+			3, TRIGGER, 0, 20, INCREASE, 0,
+			4, LOCK, 0, 20, DECREASE, 0,
+			4, TRIGGER, 0, 20, INCREASE, 0,
+			5, LOCK, 0, 20, DECREASE, 0,
+			5, TRIGGER, 0, 20, INCREASE, 0,
+			6, LOCK, 0, 20, DECREASE, 0,
+			6, TRIGGER, 0, 20, INCREASE, 0,
+			20, TRIGGER, 0, 7, GOEND, 3);
+		for (int i = 0; i < 5; i++)
+		{
+			blade(2 + i, SWORD, away(2 + i % 4, 0.5f, 320, 568, i * PI * 2 / 5, 300, 330), 8.0f);
+		}
+		blade(7, GUILLOTINE, auto(slide(1, 0.4f, 320, 300, 320, -200, 0)));
+		counter(20);
+		button(320, 568);
+	}
+
+	private static void marocco()
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			BladeDesc desc = away(1 + i, 0.5f, 320, 568, i * HALF, 300, 360);
+			desc.mFlip = i % 2 == 1;
+			blade(2 + i, BASE, desc, 8.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void comb()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 4, LINK, 2,
+			1, INIT, 0, 5, LINK, 2,
+			1, INIT, 0, 6, LINK, 2,
+			1, INIT, 0, 7, LINK, 2);
+		blade(2, GUILLOTINE, slide(5, 0.4f, 320, -200, 620, -200, 0), 5.0f);
+		for (int i = 0; i < 5; i++)
+		{
+			blade(3 + i, PIN, slide(1 + i % 4, 0.5f, 200 + 60 * i, 150, 500 + 60 * i, 150, PI));
+		}
+		button(320, 568);
+	}
+
+	private static void clock()
+	{
+		blade(2, SWORD, spin(1, 0.5f, 320, 300, 0, 0.04f));
+		blade(3, PIN, spin(2, 0.5f, 320, 300, 2.0f, 0.012f));
+		blade(4, BASE, slide(3, 0.5f, 74, 676, 74, 976, HALF), 6.0f);
+		button(320, 700);
 	}
 }
