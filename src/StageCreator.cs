@@ -77,6 +77,18 @@ public class StageCreator
 		mStages["Marocco"] = marocco;
 		mStages["Comb"] = comb;
 		mStages["Clock"] = clock;
+		mStages["Diagonal"] = diagonal;
+		mStages["X Four"] = xFour;
+		mStages["Six Fun"] = sixFun;
+		mStages["Five Blades one Guillotine"] = fiveBladesOneGuillotine;
+		mStages["Grid B"] = gridB;
+		mStages["Overlap"] = overlap;
+		mStages["Pendulum"] = pendulum;
+		mStages["Blende"] = blende;
+		mStages["Grid"] = grid;
+		mStages["Six Blades One Pin"] = sixBladesOnePin;
+		mStages["Big Cissors"] = bigCissors;
+		mStages["What"] = what;
 	}
 
 	public static int getStagecount()
@@ -613,5 +625,183 @@ public class StageCreator
 		blade(3, PIN, spin(2, 0.5f, 320, 300, 2.0f, 0.012f));
 		blade(4, BASE, slide(3, 0.5f, 74, 676, 74, 976, HALF), 6.0f);
 		button(320, 700);
+	}
+
+	private static void diagonal()
+	{
+		for (int k = -1; k < 2; k++)
+		{
+			blade(3 + k, SWORD, away(2 + k, 0.5f, 320 + k * 50, 568 + k * 50, PI / 4, 300, k == 0 ? 450 : -450), 6.0f);
+		}
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Two swords on each diagonal slide on past each other; one locked at its end is gone for good.
+	/// </summary>
+	private static void xFour()
+	{
+		rules(
+			2, LOCK, 0, 2, KILL, 0,
+			3, LOCK, 0, 3, KILL, 0,
+			4, LOCK, 0, 4, KILL, 0,
+			5, LOCK, 0, 5, KILL, 0);
+		for (int i = 0; i < 4; i++)
+		{
+			blade(2 + i, SWORD, away(1 + i, 0.5f, 320, 568, PI / 4 + i * HALF, 400, -520));
+		}
+		button(320, 568);
+	}
+
+	private static void sixFun()
+	{
+		rules(
+			2, LOCK, 0, 3, GOEND, 0,
+			4, LOCK, 0, 5, GOEND, 0,
+			6, LOCK, 0, 7, GOEND, 0);
+		blade(2, SWORD, away(5, 0.5f, 320, 568, 0, 300, 330), 6.0f);
+		blade(3, GUILLOTINE, auto(slide(1, 0.4f, 320, 300, 320, -200, 0)), 6.0f);
+		blade(4, PIN, turn(4, 0.7f, 600, 1100, -0.484f, 0.2f), 6.0f);
+		blade(5, BASE, auto(slide(2, 0.5f, 74, 544, 74, 244, HALF)), 6.0f);
+		blade(6, SWORD, away(3, 0.5f, 320, 568, HALF, 300, 330), 6.0f);
+		blade(7, PIN, auto(turn(2, 0.7f, 150, 1000, 0.38f, -0.3f)), 6.0f);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// The counter holds how many blades are locked; the first time all five are, the guillotine is
+	/// sent off and the counter goes.
+	/// </summary>
+	private static void fiveBladesOneGuillotine()
+	{
+		rules(
+			2, LOCK, 0, 20, ADD, 1,
+			2, TRIGGER, 0, 20, ADD, -1,
+			3, LOCK, 0, 20, ADD, 1,
+			3, TRIGGER, 0, 20, ADD, -1,
+			4, LOCK, 0, 20, ADD, 1,
+			4, TRIGGER, 0, 20, ADD, -1,
+			5, LOCK, 0, 20, ADD, 1,
+			5, TRIGGER, 0, 20, ADD, -1,
+			6, LOCK, 0, 20, ADD, 1,
+			6, TRIGGER, 0, 20, ADD, -1,
+			20, CHANGEDTO, 5, 7, GOEND, 4,
+			20, CHANGEDTO, 5, 20, KILL, 0);
+		for (int i = 0; i < 5; i++)
+		{
+			blade(2 + i, BASE, away(2 + i % 4, 0.5f, 320, 568, i * PI * 2 / 5 + 0.3f, 300, 360), 8.0f);
+		}
+		blade(7, GUILLOTINE, slide(1, 0.4f, 320, 300, 320, -200, 0), 4.0f);
+		counter(20);
+		button(320, 568);
+	}
+
+	private static void gridB()
+	{
+		blade(2, SWORD, away(1, 0.5f, 290, 568, 0, 300, 330), 8.0f);
+		blade(3, SWORD, away(2, 0.5f, 350, 568, PI, 300, 330), 8.0f);
+		for (int i = 0; i < 3; i++)
+		{
+			blade(4 + i, PIN, away(3 + i, 0.5f, 320, 508 + 60 * i, (i % 2 * 2 - 1) * HALF, 300, 330), 8.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void overlap()
+	{
+		blade(2, GUILLOTINE, slide(1, 0.4f, 320, 300, 320, -200, 0), 8.0f);
+		BladeDesc desc = away(2, 0.5f, 320, 568, -HALF, 300, 360);
+		desc.mFlip = true;
+		blade(3, BASE, desc, 8.0f);
+		blade(4, BASE, away(3, 0.5f, 320, 568, HALF, 300, 360), 8.0f);
+		blade(5, SWORD, away(4, 0.5f, 320, 568, PI, 300, 330), 8.0f);
+		blade(6, SWORD, away(5, 0.5f, 320, 568, 0, 300, 330), 8.0f);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Two pendulums on one pin: the second swings a second after the first has locked.
+	/// </summary>
+	private static void pendulum()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 1,
+			2, LOCK, 0, 21, ADD, 1,
+			2, RESET, 0, 20, SET, 2,
+			20, TRIGGER, 0, 2, GOEND, 4,
+			21, TRIGGER, 0, 3, GOEND, 2);
+		blade(2, SWORD, auto(turn(1, 0.6f, 320, 60, PI, PI + 0.8f)));
+		blade(3, PIN, auto(turn(2, 0.6f, 320, 60, PI, PI - 0.8f)));
+		blade(4, BASE, slide(3, 0.5f, 74, 544, 74, 844, HALF), 8.0f);
+		timer(20);
+		timer(21);
+		button(320, 568);
+	}
+
+	private static void blende()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 4, LINK, 2,
+			1, INIT, 0, 5, LINK, 2);
+		for (int i = 0; i < 4; i++)
+		{
+			float a = PI / 4 + i * HALF;
+			BladeDesc desc = turn(i == 0 ? 4 : i, 0.5f, 320 - 420 * UnityEngine.Mathf.Sin(a), 568 + 420 * UnityEngine.Mathf.Cos(a), a, a + 0.8f);
+			blade(2 + i, BASE, desc, 5.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void grid()
+	{
+		blade(2, SWORD, away(1, 0.5f, 360, 568, PI, 300, 330), 8.0f);
+		blade(3, SWORD, away(2, 0.5f, 280, 568, 0, 300, 330), 8.0f);
+		blade(4, SWORD, away(3, 0.5f, 320, 608, -HALF, 300, 330), 8.0f);
+		blade(5, SWORD, away(4, 0.5f, 320, 528, HALF, 300, 330), 8.0f);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Six pins on one pivot; the higher a pin's layer, the further out it turns, so each one
+	/// turns clear of those already locked.
+	/// </summary>
+	private static void sixBladesOnePin()
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			float side = i % 2 * 2 - 1;
+			blade(2 + i, PIN, turn(i < 2 ? 5 - i : 3 - i / 4, 0.7f, 320, 1100, side * (0.1f - i / 2 * 0.04f), side * (1.1f - i / 2 * 0.2f)), 8.0f);
+		}
+		button(320, 568);
+	}
+
+	private static void bigCissors()
+	{
+		BladeDesc desc = turn(1, 1.0f, 120, 1120, 0.348f, -0.25f);
+		desc.mMoveBackTime = 3.0f;
+		blade(2, PIN, desc, 4.0f);
+		desc = turn(2, 1.0f, 520, 1120, -0.348f, 0.25f);
+		desc.mMoveBackTime = 3.0f;
+		blade(3, PIN, desc, 4.0f);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// A sword jumps onto the button every few seconds; locking the guillotine stops its timer,
+	/// but makes it jump once more.
+	/// </summary>
+	private static void what()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 3,
+			2, LOCK, 0, 20, KILL, 0,
+			2, LOCK, 0, 3, GOEND, 1,
+			3, RESET, 0, 20, SET, 3,
+			20, TRIGGER, 0, 3, GOEND, 2);
+		blade(2, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 6.0f);
+		blade(3, SWORD, auto(slide(1, 0.5f, 950, 568, 650, 568, -HALF)));
+		timer(20);
+		button(320, 568);
 	}
 }
