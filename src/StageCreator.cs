@@ -89,6 +89,18 @@ public class StageCreator
 		mStages["Six Blades One Pin"] = sixBladesOnePin;
 		mStages["Big Cissors"] = bigCissors;
 		mStages["What"] = what;
+		mStages["doNotLock"] = doNotLock;
+		mStages["slowMotion"] = slowMotion;
+		mStages["linkedTwo"] = linkedTwoB;
+		mStages["pivot"] = pivot;
+		mStages["triRot"] = triRot;
+		mStages["nine"] = nine;
+		mStages["sixPin"] = sixPin;
+		mStages["waves"] = waves;
+		mStages["multiRot"] = multiRot;
+		mStages["staticBlades"] = staticBlades;
+		mStages["Fan"] = fan;
+		mStages["wiper"] = wiper;
 	}
 
 	public static int getStagecount()
@@ -103,7 +115,7 @@ public class StageCreator
 
 	/// <summary>
 	/// A blade that slides aDistance along its own length, backwards, from lying at aRot with the
-	/// point aLength in front of its pivot on (aX, aY).
+	/// point aLength in front of its pivot on (aX, aY). A negative aDistance slides it forwards.
 	/// </summary>
 	private static BladeDesc away(int aLayer, float aScale, float aX, float aY, float aRot, float aLength, float aDistance)
 	{
@@ -627,6 +639,8 @@ public class StageCreator
 		button(320, 700);
 	}
 
+	// ---- the third pack, stages 36-59 ----
+
 	private static void diagonal()
 	{
 		for (int k = -1; k < 2; k++)
@@ -771,7 +785,7 @@ public class StageCreator
 		for (int i = 0; i < 6; i++)
 		{
 			float side = i % 2 * 2 - 1;
-			blade(2 + i, PIN, turn(i < 2 ? 5 - i : 3 - i / 4, 0.7f, 320, 1100, side * (0.1f - i / 2 * 0.04f), side * (1.1f - i / 2 * 0.2f)), 8.0f);
+			blade(2 + i, PIN, turn(5 - i + (i > 2 ? 1 : 0), 0.7f, 320, 1100, side * (0.1f - i / 2 * 0.04f), side * (1.1f - i / 2 * 0.2f)), 8.0f);
 		}
 		button(320, 568);
 	}
@@ -802,6 +816,189 @@ public class StageCreator
 		blade(2, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 6.0f);
 		blade(3, SWORD, auto(slide(1, 0.5f, 950, 568, 650, 568, -HALF)));
 		timer(20);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Neither sword locks: two fingers hold them off while a third presses the button.
+	/// </summary>
+	private static void doNotLock()
+	{
+		blade(2, SWORD, away(1, 0.5f, 320, 568, HALF, 300, 330), 0);
+		blade(3, SWORD, away(2, 0.5f, 320, 568, 0, 300, 330), 0);
+		button(320, 568);
+	}
+
+	private static void slowMotion()
+	{
+		BladeDesc desc = slide(1, 0.4f, 320, 300, 320, -400, 0);
+		desc.mMoveBackTime = 6.0f;
+		blade(2, GUILLOTINE, desc, 0.5f);
+		desc = away(2, 0.5f, 320, 568, HALF, 300, 460);
+		desc.mMoveBackTime = 6.0f;
+		blade(3, SWORD, desc, 0.5f);
+		desc = slide(3, 0.5f, 74, 544, 74, 1044, HALF);
+		desc.mMoveBackTime = 6.0f;
+		blade(4, BASE, desc, 0.5f);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// A turning pin drives a sliding guillotine, a sliding blade drives a turning sword.
+	/// </summary>
+	private static void linkedTwoB()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 5, INVLINK, 4);
+		blade(2, PIN, turn(4, 0.7f, 560, 1100, -0.424f, 0.3f), 5.0f);
+		blade(3, GUILLOTINE, slide(1, 0.4f, 320, 300, 320, -200, 0));
+		blade(4, BASE, slide(3, 0.5f, 74, 544, 74, 844, HALF), 5.0f);
+		blade(5, SWORD, turn(2, 0.6f, 80, 1100, 0.424f, 1.148f));
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// While the sword is locked away, the blade and the pin under it have their pivots moved so
+	/// that they lie off the button.
+	/// </summary>
+	private static void pivot()
+	{
+		rules(
+			2, LOCK, 0, 3, X, 520,
+			2, LOCK, 0, 4, Y, 600,
+			2, TRIGGER, 0, 3, X, 102,
+			2, TRIGGER, 0, 4, Y, 990);
+		blade(2, SWORD, away(3, 0.5f, 320, 568, -HALF, 300, 330), 5.0f);
+		blade(3, BASE, slide(1, 0.5f, 74, 544, 74, 544, HALF));
+		blade(4, PIN, slide(2, 0.7f, 320, 1100, 320, 1100, 0));
+		button(320, 568);
+	}
+
+	private static void triRot()
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			blade(2 + i, i == 1 ? PIN : SWORD, spin(1, 0.6f, 320, 960, i * PI * 2 / 3 + 1.0f, 0.02f));
+		}
+		blade(5, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 6.0f);
+		button(320, 568);
+	}
+
+	private static void nine()
+	{
+		for (int i = 0; i < 9; i++)
+		{
+			BladeDesc desc = away(1 + i % 5, 0.5f, 320, 568, i * PI * 2 / 9, 300, 360);
+			desc.mFlip = i % 2 == 1;
+			blade(2 + i, BASE, desc, 12.0f);
+		}
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// A folding fan of six swords on one pin: the top one is dragged, the others follow it, each
+	/// turning less than the one above it.
+	/// </summary>
+	private static void sixPin()
+	{
+		rules(
+			1, INIT, 0, 3, LINK, 2,
+			1, INIT, 0, 4, LINK, 2,
+			1, INIT, 0, 5, LINK, 2,
+			1, INIT, 0, 6, LINK, 2,
+			1, INIT, 0, 7, LINK, 2);
+		for (int k = 0; k < 6; k++)
+		{
+			blade(2 + k, SWORD, turn(5 - System.Math.Min(k, 4), 0.5f, 320, 980, 0.3f - 0.15f * k, 1.3f - 0.2f * k), 5.0f);
+		}
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Three swords rise over the button together, each at its own pace, at random intervals.
+	/// </summary>
+	private static void waves()
+	{
+		rules(
+			1, INIT, 0, 20, SET, 2,
+			2, RESET, 0, 20, ADDRND, 3,
+			20, TRIGGER, 0, 2, GOEND, 0,
+			20, TRIGGER, 0, 3, GOEND, 0,
+			20, TRIGGER, 0, 4, GOEND, 0);
+		for (int i = 0; i < 3; i++)
+		{
+			BladeDesc desc = auto(slide(1, 0.5f, 260 + 60 * i, 1300, 260 + 60 * i, 868, 0));
+			desc.mMoveBackTime = 1.2f - 0.2f * i;
+			blade(2 + i, SWORD, desc, 0.3f);
+		}
+		blade(5, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 6.0f);
+		timer(20);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// The counter holds how many of the three blades are locked; while all three are, the
+	/// spinning blades have their pivots moved far off, so they turn off the screen.
+	/// </summary>
+	private static void multiRot()
+	{
+		rules(
+			5, LOCK, 0, 20, INCREASE, 0,
+			5, TRIGGER, 0, 20, DECREASE, 0,
+			6, LOCK, 0, 20, INCREASE, 0,
+			6, TRIGGER, 0, 20, DECREASE, 0,
+			7, LOCK, 0, 20, INCREASE, 0,
+			7, TRIGGER, 0, 20, DECREASE, 0,
+			20, CHANGEDTO, 3, 2, Y, -3000,
+			20, CHANGEDTO, 3, 3, Y, -3000,
+			20, CHANGEDTO, 3, 4, Y, -3000,
+			20, CHANGEDTO, 2, 2, Y, 1020,
+			20, CHANGEDTO, 2, 3, Y, 990,
+			20, CHANGEDTO, 2, 4, Y, 942);
+		blade(2, SWORD, spin(1, 0.5f, 0, 300, HALF, 0.025f));
+		blade(3, PIN, spin(1, 0.6f, 640, 836, -HALF, -0.03f));
+		blade(4, BASE, spin(1, 0.45f, 320, 980, 0, 0.02f));
+		blade(5, SWORD, away(2, 0.5f, 320, 568, 0, 300, 330), 6.0f);
+		blade(6, BASE, slide(3, 0.5f, 74, 544, 74, 244, HALF), 6.0f);
+		blade(7, SWORD, away(4, 0.5f, 320, 568, HALF, 300, 330), 6.0f);
+		counter(20);
+		button(320, 568);
+	}
+
+	/// <summary>
+	/// Two swords stay locked for good above and below the button, so the blades over it can only
+	/// be dragged off sideways between them.
+	/// </summary>
+	private static void staticBlades()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			BladeDesc desc = slide(3 + i, 0.5f, 64 + 512 * i, 440 + 260 * i, 64 + 512 * i, 440 + 260 * i, HALF - PI * i);
+			desc.mLocked = 999.0f;
+			blade(2 + i, SWORD, desc);
+		}
+		blade(4, GUILLOTINE, slide(1, 0.4f, 320, 300, -30, 300, 0), 6.0f);
+		blade(5, SWORD, away(2, 0.5f, 320, 568, -HALF, 300, 330), 6.0f);
+		button(320, 568);
+	}
+
+	private static void fan()
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			blade(2 + i, PIN, spin(1, 0.6f, 320, 960, i * HALF + 0.8f, 0.015f));
+		}
+		blade(6, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 6.0f);
+		blade(7, SWORD, away(3, 0.5f, 320, 568, HALF, 300, 330), 6.0f);
+		button(320, 568);
+	}
+
+	private static void wiper()
+	{
+		blade(2, PIN, spin(1, 1.0f, 100, 1136, -HALF, 0.02f));
+		blade(3, PIN, spin(1, 1.0f, 540, 1136, HALF, -0.02f));
+		blade(4, BASE, slide(2, 0.5f, 74, 544, 74, 244, HALF), 6.0f);
 		button(320, 568);
 	}
 }
