@@ -1,5 +1,3 @@
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -39,13 +37,7 @@ public class StageTests
 	[Fact]
 	public void ClockworkStageIsWonOnceItsTimerHasSentTheBladesOff()
 	{
-		File.Delete(PlayerPrefs.filePath);
-		StandIn.mLog.Clear();
-		PlayerPrefs.SetInt("mActStage", 20);
-		PlayerPrefs.SetInt("mPurchases", 15);
-		Host host = new Host();
-		host.tap(320, 340);
-		host.frames(250);
+		Host host = Play.startAt(20, 15);
 		Assert.True(Play.logged("Start Level: 20 "));
 		host.down(1, 320, 568);
 		host.move(1, 320, 900, 20);
