@@ -49,17 +49,14 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1.0f;
-		public bool isPlaying;
 
 		public void Play()
 		{
-			isPlaying = true;
 			StandIn.log("sound " + (clip != null ? clip.name : "(none)"));
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 	}
 
