@@ -204,69 +204,47 @@ public class StageCreator
 
 	private static void dumb()
 	{
-		BladeDesc desc = slide(1, 0.5f, 296, 814, 560, 814, 0);
-		desc.mLockTime = 3.0f;
-		blade(2, BASE, desc);
+		blade(2, BASE, slide(1, 0.5f, 296, 814, 560, 814, 0), 3.0f);
 		button(320, 568);
 	}
 
 	private static void tutorialMove()
 	{
-		BladeDesc desc = slide(1, 0.5f, 74, 544, 74, 844, HALF);
-		desc.mLockTime = 3.0f;
-		blade(2, BASE, desc);
+		blade(2, BASE, slide(1, 0.5f, 74, 544, 74, 844, HALF), 3.0f);
 		button(320, 568);
 	}
 
 	private static void oneGuillotine()
 	{
-		BladeDesc desc = slide(1, 0.4f, 320, 250, 320, -200, 0);
-		desc.mLockTime = 3.0f;
-		blade(2, GUILLOTINE, desc);
+		blade(2, GUILLOTINE, slide(1, 0.4f, 320, 250, 320, -200, 0), 3.0f);
 		button(320, 568);
 	}
 
 	private static void oneKnife()
 	{
-		BladeDesc desc = slide(1, 0.6f, 320, 1000, 620, 1000, 0);
-		desc.mLockTime = 3.0f;
-		blade(2, SWORD, desc);
+		blade(2, SWORD, slide(1, 0.6f, 320, 1000, 620, 1000, 0), 3.0f);
 		button(320, 568);
 	}
 
 	private static void twoGuillotinesOneBlade()
 	{
-		BladeDesc desc = slide(1, 0.4f, 260, 250, 60, 250, 0);
-		desc.mLockTime = 5.0f;
-		blade(2, GUILLOTINE, desc);
-		desc = slide(2, 0.4f, 380, 250, 580, 250, 0);
-		desc.mLockTime = 5.0f;
-		blade(3, GUILLOTINE, desc);
-		desc = slide(3, 0.5f, 74, 544, 74, 844, HALF);
-		desc.mLockTime = 5.0f;
-		blade(4, BASE, desc);
+		blade(2, GUILLOTINE, slide(1, 0.4f, 260, 250, 60, 250, 0), 5.0f);
+		blade(3, GUILLOTINE, slide(2, 0.4f, 380, 250, 580, 250, 0), 5.0f);
+		blade(4, BASE, slide(3, 0.5f, 74, 544, 74, 844, HALF), 5.0f);
 		button(320, 568);
 	}
 
 	private static void twoScissors()
 	{
-		BladeDesc desc = turn(1, 0.7f, 250, 1068, 0.14f, -0.5f);
-		desc.mLockTime = 4.0f;
-		blade(2, PIN, desc);
-		desc = turn(2, 0.7f, 390, 1068, -0.14f, 0.5f);
-		desc.mLockTime = 4.0f;
-		blade(3, PIN, desc);
+		blade(2, PIN, turn(1, 0.7f, 250, 1068, 0.14f, -0.5f), 4.0f);
+		blade(3, PIN, turn(2, 0.7f, 390, 1068, -0.14f, 0.5f), 4.0f);
 		button(320, 568);
 	}
 
 	private static void scissorTwoButtons()
 	{
-		BladeDesc desc = turn(1, 0.7f, 200, 1000, 0, -0.6f);
-		desc.mLockTime = 5.0f;
-		blade(2, PIN, desc);
-		desc = turn(1, 0.7f, 440, 1000, 0, 0.6f);
-		desc.mLockTime = 5.0f;
-		blade(3, PIN, desc);
+		blade(2, PIN, turn(1, 0.7f, 200, 1000, 0, -0.6f), 5.0f);
+		blade(3, PIN, turn(1, 0.7f, 440, 1000, 0, 0.6f), 5.0f);
 		button(200, 500);
 		button(440, 500);
 	}
@@ -274,27 +252,17 @@ public class StageCreator
 	private static void linked()
 	{
 		rules(1, INIT, 0, 3, LINK, 2);
-		BladeDesc desc = slide(1, 0.5f, 74, 600, 74, 900, HALF);
-		desc.mLockTime = 3.0f;
-		blade(2, BASE, desc);
+		blade(2, BASE, slide(1, 0.5f, 74, 600, 74, 900, HALF), 3.0f);
 		blade(3, BASE, slide(1, 0.5f, 74, 520, 74, 220, HALF));
 		button(320, 568);
 	}
 
 	private static void fourBlades()
 	{
-		BladeDesc desc = away(1, 0.5f, 320, 568, 0, 300, 330);
-		desc.mLockTime = 8.0f;
-		blade(2, SWORD, desc);
-		desc = slide(2, 0.4f, 320, 300, 320, -200, 0);
-		desc.mLockTime = 8.0f;
-		blade(3, GUILLOTINE, desc);
-		desc = slide(3, 0.5f, 74, 544, -246, 544, HALF);
-		desc.mLockTime = 8.0f;
-		blade(4, BASE, desc);
-		desc = away(4, 0.5f, 320, 568, -HALF, 300, 300);
-		desc.mLockTime = 8.0f;
-		blade(5, SWORD, desc);
+		blade(2, SWORD, away(1, 0.5f, 320, 568, 0, 300, 330), 8.0f);
+		blade(3, GUILLOTINE, slide(2, 0.4f, 320, 300, 320, -200, 0), 8.0f);
+		blade(4, BASE, slide(3, 0.5f, 74, 544, -246, 544, HALF), 8.0f);
+		blade(5, SWORD, away(4, 0.5f, 320, 568, -HALF, 300, 300), 8.0f);
 		button(320, 568);
 	}
 
@@ -305,9 +273,7 @@ public class StageCreator
 			2, TRIGGER, 0, 20, SET, 3,
 			20, TRIGGER, 0, 2, GOEND, 3);
 		blade(2, PIN, turn(1, 0.7f, 250, 1068, 0.14f, -0.5f));
-		BladeDesc desc = turn(2, 0.7f, 390, 1068, -0.14f, 0.5f);
-		desc.mLockTime = 6.0f;
-		blade(3, PIN, desc);
+		blade(3, PIN, turn(2, 0.7f, 390, 1068, -0.14f, 0.5f), 6.0f);
 		timer(20);
 		button(320, 568);
 	}
@@ -316,9 +282,7 @@ public class StageCreator
 	{
 		for (int i = 0; i < 6; i++)
 		{
-			BladeDesc desc = away(1 + i % 5, 0.5f, 320, 568, i * PI / 3, 300, 330);
-			desc.mLockTime = 10.0f;
-			blade(2 + i, SWORD, desc);
+			blade(2 + i, SWORD, away(1 + i % 5, 0.5f, 320, 568, i * PI / 3, 300, 330), 10.0f);
 		}
 		button(320, 568);
 	}
@@ -326,9 +290,7 @@ public class StageCreator
 	private static void linkedTwo()
 	{
 		rules(1, INIT, 0, 3, INVLINK, 2);
-		BladeDesc desc = turn(1, 0.7f, 250, 1068, 0.14f, -0.5f);
-		desc.mLockTime = 3.0f;
-		blade(2, PIN, desc);
+		blade(2, PIN, turn(1, 0.7f, 250, 1068, 0.14f, -0.5f), 3.0f);
 		blade(3, PIN, turn(2, 0.7f, 390, 1068, -0.14f, -0.78f));
 		button(320, 568);
 	}
