@@ -231,9 +231,6 @@ public class Scroller : InputDataCallback
 						
 						
 						mElements[cycles].touched(relInp, this);
-						// A tap is consumed by the first element hit; taps that miss every element
-						// stay pending.
-						mCheckTouch = false;
 					}
 					
 					mElements[cycles].render(dPos, this);
@@ -245,6 +242,9 @@ public class Scroller : InputDataCallback
 			}
 			pos += mSize.mX + mGapX;
 		}
+		// A tap is tested once, against the elements drawn in the frame it ends; a tap that misses
+		// every element is dropped.
+		mCheckTouch = false;
 	}
 
 	private float getWidth()

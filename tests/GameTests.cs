@@ -87,11 +87,13 @@ public class GameTests
 		Host host = Play.start();
 		host.tap(320, 340);
 		host.frames(20);
+		host.tap(20, 568);
 		host.down(1, 400, 568);
 		host.move(1, 350, 568, 10);
 		host.up(1);
 		host.frames(120);
 		Assert.InRange(Scroller.mBaseX, 42, 44);
+		Assert.False(Play.logged("Start Level"));
 		for (int i = 0; i < 6; i++)
 		{
 			host.down(1, 600, 568);
