@@ -91,17 +91,19 @@ public class Base
 
 	/// <summary>
 	/// Runs execute layers 0, 1, 2 in that order, so objects on a lower layer update before higher
-	/// ones within a frame. Only three execute layers are visited.
+	/// ones within a frame. Only three execute layers are visited. The list is copied first, so an
+	/// object killed during the frame skips no other; a killed object is not run.
 	/// </summary>
 	public static void executeLayers()
 	{
+		Base[] lRoot = mRoot.ToArray();
 		for (int ndx = 0; ndx < 3; ndx ++)
 		{
-			for (int cycles = 0; cycles < mRoot.Count; cycles ++)
+			for (int cycles = 0; cycles < lRoot.Length; cycles ++)
 			{
-				if (mRoot[cycles].mExecuteLayer == (ExecuteLayer) ndx)
+				if (lRoot[cycles].mExecuteLayer == (ExecuteLayer) ndx && mRoot.Contains(lRoot[cycles]))
 				{
-					mRoot[cycles].execute();
+					lRoot[cycles].execute();
 				}
 			}
 		}
@@ -177,6 +179,11 @@ public class Base
 			if (B == aPtr)
 			{
 				mRoot.Remove(B);
+				// A killed object no longer receives routed events.
+				if (RouteManager.mRouteManager != null)
+				{
+					RouteManager.mRouteManager.unRegisterControlObject(B.getUId());
+				}
 				return;
 			}
 		}

@@ -1039,10 +1039,10 @@ public class BladeGame
 				if (mMenuAction == 1) //リプレイ
 				{
 					Game.mGame.FlurryLog("Replay");
-					if (mRenderBlood == false)
+					if (mRenderBlood == false && mGameOver)
 					{
 						// After a win, mAct_Stage already points to the next stage, so replay
-						// steps back. After a loss, the failed stage is reloaded as it is.
+						// steps back. After a loss or a pause, the stage is reloaded as it is.
 						if (mAct_Stage>0)mAct_Stage=getPrevLevel();
 					}
 					stopMenu(true);
@@ -1093,9 +1093,9 @@ public class BladeGame
 		
 		p.@set( Game.mScreenX*0.5f,Game.mScreenY*0.14f);
 		int level = mAct_Stage;
-		// Shows the stage just cleared, not the next one, matching the replay rule. The number is
-		// 1-based.
-		if (mRenderBlood == false && level > 0)
+		// After a win, shows the stage just cleared, not the next one, matching the replay rule.
+		// The number is 1-based.
+		if (mRenderBlood == false && mGameOver && level > 0)
 		{
 			level = getPrevLevel();
 		}

@@ -524,7 +524,9 @@ public class Button
                 else
                 {
                     if (mToggle)
-                        mSpriteHigh.render(lPos);
+                    {
+                        if (mSpriteHigh != null) mSpriteHigh.render(lPos);
+                    }
                     else
                         mSpriteBase.render(lPos);
                 }

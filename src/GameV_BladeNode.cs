@@ -847,6 +847,10 @@ public class Blade : Base
                     {
                         theta = 1.0;
                     }
+                    if(theta < -1.0)
+                    {
+                        theta = -1.0;
+                    }
 
                     theta = Mathf.Acos((float)theta);
                     if (d1 > 0.0f) newRot += theta;
@@ -1199,7 +1203,7 @@ public class Blade : Base
 
     /// <summary>
     /// Wraps an angle into [-PI, PI]. Values already in range return unchanged; larger ones are
-    /// first stepped by PI until within [-2PI, 2PI], then shifted by a full turn. Example: 3.5
+    /// first stepped by 2PI until within [-2PI, 2PI], then shifted by a full turn. Example: 3.5
     /// becomes 3.5 - 2PI, about -2.78.
     /// </summary>
     private double anglenorm(double ang)
@@ -1214,12 +1218,12 @@ public class Blade : Base
         double d = ang;
         while(d < -2.0 * PI)
         {
-            d += PI;
+            d += 2.0 * PI;
         }
 
         while (d > 2.0 * PI)
         {
-            d -= PI;
+            d -= 2.0 * PI;
         }
 
         if (d < -PI)

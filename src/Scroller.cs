@@ -331,6 +331,7 @@ public class Scroller : InputDataCallback
 					}
 				}
 			}
+			mCount = mElements.Count;
 		}
 		mInsertAfterThis = null;
 		mInsertCount = 0;

@@ -90,6 +90,17 @@ public class PlayTests
 		Assert.True(Play.drawn("mainmenu"));
 	}
 
+	[Fact]
+	public void ReplayAfterTheBackKeyReloadsTheStageInPlay()
+	{
+		Host host = Play.startAt(1, 15);
+		host.key(UnityEngine.KeyCode.Escape);
+		host.tap(302, 749);
+		host.frames(20);
+		Assert.True(Play.logged("Start Level: 1 "));
+		Assert.False(Play.logged("Start Level: 0 "));
+	}
+
 	/// <summary>Keeps the events it receives.</summary>
 	private class Receiver : Base
 	{
@@ -158,6 +169,21 @@ public class PlayTests
 		}
 		Assert.Single(counted.mReceived);
 		Assert.Single(timed.mReceived);
+	}
+
+	[Fact]
+	public void KilledCounterNoLongerReceives()
+	{
+		Base.cleanup();
+		new RouteManager().loadRuleTableL(3, new int[] {
+			20, (int)ControlEvent.CHANGEDTO, 1, 5, (int)ControlEvent.TRIGGER, 0,
+			30, (int)ControlEvent.KILL, 0, 20, (int)ControlEvent.KILL, 0,
+			31, (int)ControlEvent.INCREASE, 0, 20, (int)ControlEvent.INCREASE, 0 });
+		Receiver receiver = new Receiver(5);
+		new StageCounter(20, ExecuteLayer.Layer0, RenderLayer.Layer0);
+		send(30, ControlEvent.KILL, 0);
+		send(31, ControlEvent.INCREASE, 0);
+		Assert.Empty(receiver.mReceived);
 	}
 
 	[Fact]
