@@ -95,6 +95,7 @@ public class PlayTests
 	{
 		Host host = Play.startAt(1, 15);
 		host.key(UnityEngine.KeyCode.Escape);
+		StandIn.mLog.Clear();
 		host.tap(302, 749);
 		host.frames(20);
 		Assert.True(Play.logged("Start Level: 1 "));
